@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GunRepairUI : MonoBehaviour
+{
+    public Image meter;
+}
