@@ -227,7 +227,7 @@ public class GameManager : MonoBehaviour
         Crystal crystal = message.Sender as Crystal;
         if (crystal)
         {
-            if (crystal.CrystalType == UpgradeType.None)
+            if (crystal.CrystalType == CrystalType.None)
             {
                 currentEnergy = Mathf.Clamp(currentEnergy + crystal.EnergyValue, 0.0f, initialEnergy);
             }
