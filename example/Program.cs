@@ -1,0 +1,19 @@
+using System;
+
+/// <summary>
+/// Plays the game from typed commands, one a line, printing the HUD after each.
+/// </summary>
+public static class Program
+{
+    public static void Main()
+    {
+        Console.OutputEncoding = System.Text.Encoding.UTF8;
+        var host = new Host();
+        Console.WriteLine(Host.Hud());
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            Console.WriteLine(host.Run(line));
+        }
+    }
+}
