@@ -48,6 +48,7 @@ public class Enemy : MonoBehaviour, IExplodable
     /// </summary>
     private static int spawnCount = 0;
     private static int countBeforeSpawn = 1;
+    private static bool dropUpgradeCrystal = false;
     private void Awake()
     {
         // Re-enabled here because Explode turns it off.
@@ -130,7 +131,8 @@ public class Enemy : MonoBehaviour, IExplodable
 
     public void Die()
     {
-        // Counts up to countBeforeSpawn deaths, then drops a crystal and resets.
+        // Counts up to countBeforeSpawn deaths, then drops a crystal, every other one an upgrade
+        // crystal, and resets.
         if (spawnCount < countBeforeSpawn)
         {
             spawnCount++;
@@ -138,7 +140,8 @@ public class Enemy : MonoBehaviour, IExplodable
         else
         {
             spawnCount = 0;
-            ObjectPoolController.Instantiate(crystalPrefab, transform.position + Vector3.up * .1f, Quaternion.identity);
+            ObjectPoolController.Instantiate(dropUpgradeCrystal ? upgradeCrystalPrefab : crystalPrefab, transform.position + Vector3.up * .1f, Quaternion.identity);
+            dropUpgradeCrystal = !dropUpgradeCrystal;
             AudioController.Play("pickup");
 
         }

@@ -105,11 +105,15 @@ public class Gun : PlayerTarget, IExplodable
     protected override void OnSelect()
     {
         base.OnSelect();
+        targetIndicator.SetActive(true);
+        MessageDispatcher.SendMessage(this, Messages.DisplayGunUI, true, 0.0f);
     }
 
     protected override void OnDeselect()
     {
         base.OnDeselect();
+        targetIndicator.SetActive(false);
+        MessageDispatcher.SendMessage(this, Messages.DisplayGunUI, false, 0.0f);
         if (repairCoroutine != null)
         {
             StopCoroutine(repairCoroutine);
@@ -146,6 +150,7 @@ public class Gun : PlayerTarget, IExplodable
         {
             IsFiring = true;
         }
+        repairCoroutine = null;
     }
 
     public void Fire()

@@ -26,7 +26,7 @@ public class PlayerTargetUIPanel : MonoBehaviour
     {
         get
         {
-            return 0f;
+            return hiddenY;
         }
     }
 

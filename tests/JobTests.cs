@@ -3,6 +3,7 @@ using DG.Tweening;
 using RenlaDex.Toolkit;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -164,7 +165,7 @@ public class JobTests : Play
     }
 
     [Fact]
-    public void DamagedGunIsRepairedThenFiresAndASecondHitDestroysIt()
+    public void DamagedGunIsRepairedAgainAndAgainAndASecondHitDestroysIt()
     {
         StartGame();
         Host.Find("EnemySpawner").SetActive(false);
@@ -178,9 +179,49 @@ public class JobTests : Play
         Assert.Null(Host.Find("RepairUI"));
 
         gun.Explode();
+        gun.Explode();
+        host.Run("click Gun1");
+        Assert.Contains("Gun1 damaged, repair 1%", Host.Hud());
+        host.Run("wait 5.1");
+        Assert.True(gun.IsFiring);
+
+        gun.Explode();
         host.Run("wait 0.2");
         gun.Explode();
-        Assert.Contains("Gun1 destroyed", host.Run("wait 0"));
+        Assert.Contains("Gun1 destroyed", Host.Hud());
+    }
+
+    [Fact]
+    public void UpgradeCrystalsBuyUpgradesAtTheShip()
+    {
+        StartGame();
+        Assert.True(PlayUntil(() => Host.Find("UpgradeCrystal") != null, 40f));
+        Assert.Contains("upgrade crystals 1", host.Run("click UpgradeCrystal"));
+
+        host.Run("click Ship");
+        host.Run("hover RateOfFire");
+        Assert.Contains("ShipPanel: 1 upgrade available Guns fire faster", host.Run("wait 0.3"));
+        Assert.Contains("upgrade crystals 0", host.Run("click RateOfFire"));
+        Assert.Equal(1.05f, Get<Animator>("Turret").GetFloat("FireMultiplier"), 3);
+        Assert.False(Get<Button>("RateOfFire").interactable);
+        Assert.Contains("ShipPanel sliding", host.Run("wait 0"));
+    }
+
+    [Fact]
+    public void PanelsSlideInAndOutAndPowerButtonsSetTheGunsOutput()
+    {
+        StartGame();
+
+        Assert.Contains("GunPanel sliding", host.Run("click Gun2"));
+        Assert.NotNull(Host.Find("TargetIndicator"));
+        Assert.Contains("GunPanel: Power0 selected", host.Run("wait 0.1"));
+        Assert.Contains("GunPanel: Power2 selected", host.Run("click Power2"));
+        Assert.Equal(2, Get<Gun>("Gun2").PowerOutput);
+
+        host.Run("click Ship");
+        host.Run("wait 0.1");
+        Assert.Equal(-200f, Get<RectTransform>("GunPanel").anchoredPosition.y);
+        Assert.Null(Host.Find("TargetIndicator"));
     }
 
     [Fact]

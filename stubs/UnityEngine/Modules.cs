@@ -163,10 +163,18 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : MonoBehaviour
+    public class Button : MonoBehaviour, IPointerDownHandler
     {
         public bool interactable = true;
         public UnityEvent onClick = new UnityEvent();
+
+        public void OnPointerDown(PointerEventData eventData)
+        {
+            if (interactable)
+            {
+                Select();
+            }
+        }
 
         public void Select()
         {
