@@ -13,7 +13,17 @@ using Xunit;
 /// </summary>
 public abstract class Play
 {
-    protected readonly Host host = new Host();
+    protected readonly Host host;
+
+    /// <summary>
+    /// Starts each test as the program starts: the enemies' shared drop count is new too.
+    /// </summary>
+    protected Play()
+    {
+        typeof(Enemy).GetField("spawnCount", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+        typeof(Enemy).GetField("dropUpgradeCrystal", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        host = new Host();
+    }
 
     /// <summary>
     /// Runs the commands and returns what was printed meanwhile: sounds and log lines.
