@@ -13,7 +13,14 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            Console.WriteLine(host.Run(line));
+            try
+            {
+                Console.WriteLine(host.Run(line));
+            }
+            catch (FormatException)
+            {
+                Console.WriteLine("Not a number in: " + line);
+            }
         }
     }
 }

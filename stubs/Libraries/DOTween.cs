@@ -49,7 +49,7 @@ namespace DG.Tweening
 
         public static bool IsTweening(object targetOrId) => tweens.Exists(t => (object)t.target == targetOrId);
 
-        public static int Kill(object targetOrId, bool complete = false) => tweens.RemoveAll(t => (object)t.target == targetOrId);
+        public static int Kill(object targetOrId) => tweens.RemoveAll(t => (object)t.target == targetOrId);
 
         internal static Tweener Add(Tweener tween)
         {
@@ -64,7 +64,7 @@ namespace DG.Tweening
 
     public static class DOTweenModuleUI
     {
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
             return DOTween.Add(new Tweener { target = target, to = endValue, duration = duration });
         }

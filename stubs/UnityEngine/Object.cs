@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public override string ToString() => name;
-
         public static T FindObjectOfType<T>() where T : Object
         {
             return Engine.objects.Where(go => go.activeInHierarchy)

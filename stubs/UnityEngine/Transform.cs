@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public Transform parent => parentTransform;
 
-        public int childCount => children.Count;
-
         public Vector3 position
         {
             get => parent is null ? localPosition : parent.position + parent.rotation * localPosition;
