@@ -73,6 +73,10 @@ public class JobTests : Play
 
         string said = Said("wait 2");
         Assert.Equal(4, Count(said, "♪ shoot"));
+        var bullet = Get<Bullet>("Bullet");
+        float travelled = Mathf.InverseLerp(3.8125f, 25f, bullet.transform.position.sqrMagnitude);
+        Assert.InRange(travelled, 0.1f, 0.9f);
+        Assert.Equal(1f - 0.9f * travelled, bullet.Damage, 4);
         Assert.Equal(1, ((Material)Field(Get<Gun>("Gun3"), "wireMaterial")).GetInt("_IsLit"));
 
         Assert.Contains("Gun3 off", host.Run("click Gun3"));
