@@ -95,10 +95,7 @@ public class Host
             return false;
         }
         Input.PressMouseButton(0);
-        if (target.GetComponent<IPointerDownHandler>() is IPointerDownHandler handler)
-        {
-            handler.OnPointerDown(new PointerEventData());
-        }
+        target.GetComponent<IPointerDownHandler>()?.OnPointerDown(new PointerEventData());
         target.GetComponent<Button>()?.OnPointerClick(new PointerEventData());
         Engine.Frame();
         return true;
