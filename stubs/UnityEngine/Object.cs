@@ -25,8 +25,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Engine.objects.Where(go => go.activeInHierarchy)
-                .SelectMany(go => go.components).OfType<T>().FirstOrDefault();
+            return Engine.ActiveComponents().OfType<T>().FirstOrDefault();
         }
 
         /// <summary>
@@ -473,8 +472,10 @@ namespace UnityEngine
 
         private static T[] Live<T>() where T : Behaviour
         {
-            return objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<T>().Where(b => b.enabled).ToArray();
+            return ActiveComponents().OfType<T>().Where(b => b.enabled).ToArray();
         }
+
+        internal static IEnumerable<Component> ActiveComponents() => objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components);
 
         private static bool IsLive(Behaviour behaviour) => behaviour.enabled && behaviour.gameObject.activeInHierarchy;
 
