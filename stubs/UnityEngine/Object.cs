@@ -437,7 +437,7 @@ namespace UnityEngine
                     behaviour.Tick();
                 }
             }
-            foreach (MonoBehaviour behaviour in objects.ToArray().SelectMany(go => go.components).OfType<MonoBehaviour>().ToArray())
+            foreach (MonoBehaviour behaviour in ActiveComponents().OfType<MonoBehaviour>().ToArray())
             {
                 foreach (Coroutine coroutine in behaviour.coroutines.ToArray())
                 {
