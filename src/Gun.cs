@@ -53,22 +53,20 @@ public class Gun : PlayerTarget, IExplodable
         get => isDisabled;
         set
         {
-            bool disable = value;
-            if (disable == isDisabled)
+            if (value == isDisabled)
             {
                 return;
             }
 
-            if (disable == false && health < 2)
+            if (value == false && health < 2)
             {
                 return;
             }
-            isDisabled = disable;
+            isDisabled = value;
             if (isDisabled && IsFiring)
             {
                 IsFiring = false;
             }
-            isDisabled = disable;
         }
     }
 
