@@ -79,18 +79,18 @@ public class Gun : PlayerTarget, IExplodable
 
     private void OnEnable()
     {
-        MessageDispatcher.AddListener(Messages.OutOfPower, OnDisableGuns);
+        MessageDispatcher.AddListener(Messages.OutOfPower, OnOutOfPower);
         MessageDispatcher.AddListener(Messages.TurretFireUpgraded, OnTurretFireUpgraded);
     }
 
     private void OnDisable()
     {
-        MessageDispatcher.RemoveListener(Messages.OutOfPower, OnDisableGuns);
+        MessageDispatcher.RemoveListener(Messages.OutOfPower, OnOutOfPower);
         MessageDispatcher.RemoveListener(Messages.TurretFireUpgraded, OnTurretFireUpgraded);
 
     }
 
-    void OnDisableGuns(IMessage message)
+    void OnOutOfPower(IMessage message)
     {
         IsDisabled = (bool)message.Data;
     }
