@@ -42,15 +42,15 @@ public class MountedTurret : MonoBehaviour
         {
             int resultCount = Physics.OverlapSphereNonAlloc
             (transform.position, 1.5f, results, layerMask);
-            float shortestDistance = 10.0f;
+            float shortestSqrDistance = 10.0f;
             Collider closestTarget = null;
 
             for(int i = 0; i < resultCount; i++)
             {
-                float distance = (results[i].transform.position - transform.position).sqrMagnitude;
-                if(distance < shortestDistance)
+                float sqrDistance = (results[i].transform.position - transform.position).sqrMagnitude;
+                if(sqrDistance < shortestSqrDistance)
                 {
-                    shortestDistance = distance;
+                    shortestSqrDistance = sqrDistance;
                     closestTarget = results[i];
                 }
             }
